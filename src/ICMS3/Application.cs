@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using Commands;
 using Nice3point.Revit.Extensions;
 using Nice3point.Revit.Toolkit.External;
-using Resources;
 
 /// <summary>
 ///     Application entry point
@@ -28,7 +27,8 @@ public class Application : ExternalApplication
 
         panel.AddPushButton<BenchmarkCommand>("Benchmark")
              .SetImage("/ICMS3;component/Resources/Icons/Benchmark16.png")
-             .SetLargeImage("/ICMS3;component/Resources/Icons/Benchmark32.png");
+             .SetLargeImage("/ICMS3;component/Resources/Icons/Benchmark32.png")
+             .SetAvailabilityController<LicenseCheckAvailability>();
     }
 
 
