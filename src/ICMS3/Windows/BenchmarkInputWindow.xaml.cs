@@ -41,11 +41,18 @@ namespace ICMS3.Windows
 
             CountryDropdown.SelectionChanged += async (s, e) =>
             {
-                if (CountryDropdown.SelectedItem != null)
+                try
                 {
-                    var cities = await HttpClientHelper.GetCitiesAsync(CountryDropdown.SelectedItem.ToString());
-                    CityDropdown.ItemsSource = cities;
-                    CityDropdown.SelectedIndex = 0;
+                    if (CountryDropdown.SelectedItem != null)
+                    {
+                        var cities = await HttpClientHelper.GetCitiesAsync(CountryDropdown.SelectedItem.ToString());
+                        CityDropdown.ItemsSource = cities;
+                        CityDropdown.SelectedIndex = 0;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show("API error: " + ex.Message);
                 }
             };
         }
