@@ -109,13 +109,13 @@ namespace ICMS3.Windows
 
                     foreach (var item in data.location_info)
                     {
-                        string num1 = item[0]?.ToString();
-                        string num2 = item[2]?.ToString();
+                        string percent = item[0]?.ToString();
+                        string amount = item[2]?.ToString();
                         string label = item[1]?.ToString();
 
                         CostBreakdownPanel.Children.Add(new TextBox
                         {
-                            Text = $"{num2} [{num1}%]:  {label}",
+                            Text = $"{amount} [{percent}%]:  {label}",
                             IsReadOnly = true,
                             BorderThickness = new Thickness(0),
                             Background = System.Windows.Media.Brushes.Transparent,
@@ -139,13 +139,13 @@ namespace ICMS3.Windows
 
                     foreach (var item in data.inflation_info)
                     {
-                        string num1 = item[0]?.ToString();
-                        string num2 = item[2]?.ToString();
+                        string percent = item[0]?.ToString();
+                        string amount = item[2]?.ToString();
                         string label = item[1]?.ToString();
 
                         CostBreakdownPanel.Children.Add(new TextBox
                         {
-                            Text = $"{num2} [{num1}%]:  {label}",
+                            Text = $"{amount} [{percent}%]:  {label}",
                             IsReadOnly = true,
                             BorderThickness = new Thickness(0),
                             Background = System.Windows.Media.Brushes.Transparent,
