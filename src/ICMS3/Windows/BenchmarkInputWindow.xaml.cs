@@ -64,7 +64,6 @@ namespace ICMS3.Windows
                 string param = ParameterInput.Text.Trim();
                 string country = CountryDropdown.SelectedItem?.ToString();
                 string city = CityDropdown.SelectedItem?.ToString();
-                string comparablesLabel = ComparablesDropdown.SelectedItem?.ToString();
                 string comparablesId = ComparableIds[ComparablesDropdown.SelectedIndex];
 
                 if (!double.TryParse(param, out double parsedValue))
@@ -183,7 +182,7 @@ namespace ICMS3.Windows
 
                     foreach (var kvp in costBreakdown)
                     {
-                        var line = new TextBox
+                        CostBreakdownPanel.Children.Add(new TextBox
                         {
                             Text = $"{kvp.Key}: {kvp.Value:N0} {currency}",
                             IsReadOnly = true,
@@ -191,8 +190,7 @@ namespace ICMS3.Windows
                             Background = System.Windows.Media.Brushes.Transparent,
                             Padding = new Thickness(0),
                             Margin = new Thickness(0, 2, 0, 2)
-                        };
-                        CostBreakdownPanel.Children.Add(line);
+                        });
                     }
                 }
                 catch (Exception ex)
