@@ -215,7 +215,7 @@ namespace ICMS3.Windows
             MoreDetailsButton.Foreground = new SolidColorBrush(Colors.Black);
             MoreDetailsButton.Cursor = System.Windows.Input.Cursors.Arrow;
             MoreDetailsButton.MouseLeftButtonUp -= MoreDetailsButton_Click;
-            Height += 220;
+            Height += DetailsPanel.MaxHeight;
         }
 
         private async void Window_Loaded(object sender, RoutedEventArgs e)
